@@ -1,0 +1,14 @@
+using System;
+[Serializable]
+public class SelfDestruction : UnityEngine.MonoBehaviour
+{
+	public float time = 10;
+	public virtual void  Start()
+	{
+		// Destroys the object after a delay in seconds set when it starts.
+		UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)this).gameObject, this.time);
+	}
+	public virtual void  Update()
+	{
+	}
+}

@@ -1,0 +1,32 @@
+using System;
+[Serializable]
+public class TestSphereCast : UnityEngine.MonoBehaviour
+{
+	public float collisionRadius;
+	public TestSphereCast()
+	{
+		collisionRadius = 0.5f;
+	}
+	public virtual void  Start()
+	{
+	}
+	public virtual void  Update()
+	{
+		// The radius follows the object's scale, matching a unit sphere's visual size.
+		this.collisionRadius = ((UnityEngine.Component)this).transform.localScale.x * 0.5f;
+		if (this.PositionIsFree())
+		{
+			((UnityEngine.Component)this).gameObject.renderer.material.color = UnityEngine.Color.white;
+		}else
+		{
+			((UnityEngine.Component)this).gameObject.renderer.material.color = UnityEngine.Color.red;
+		}
+	}
+	public virtual bool PositionIsFree()
+	{
+		// 512 is layer 9; inverting the mask tests every layer except that one.
+		int layerMask = 512;
+		layerMask = ~layerMask;
+		return !UnityEngine.Physics.CheckSphere(((UnityEngine.Component)this).transform.position, this.collisionRadius, layerMask);
+	}
+}
