@@ -1067,22 +1067,6 @@ public class Menu : MonoBehaviour
 		StartCoroutine(tutorialScript.ShowTutorialFromMenu());
 	}
 
-	/// <summary>
-	/// The current state decides which input handler Update calls. In idle and showModels, no menu
-	/// input is read at all.
-	/// </summary>
-	public enum process
-	{
-		idle = 0,
-		languageSelect = 1,
-		showingSplash = 2,
-		useMenu = 3,
-		useOptions = 4,
-		useRate = 5,
-		useExit = 6,
-		showModels = 7,
-	}
-
 	public virtual void Main()
 	{
 	}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using static Parts;
+
+// Scene 1 "Game".
+public static class GameScene {
+	public static void Build() {
+	}
+}
