@@ -32,9 +32,7 @@ namespace UnityEngine {
 		static string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static void Register(string path, GameObject prefab) {
-			Engine.Forget(prefab);
-			prefab.destroyed = false;
-			loaded[path] = prefab;
+			loaded[path] = Engine.Prefab(prefab);
 		}
 		public static Object Load(string path) {
 			Object asset;

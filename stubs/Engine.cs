@@ -280,8 +280,14 @@ namespace UnityEngine {
 				obj.destroyed = true;
 			}
 		}
-		// Takes a tree out of the scene: destroyed, or kept as a prefab.
-		internal static void Forget(GameObject go) {
+		// Takes a tree out of the scene to serve as a prefab, as the inspector's references to assets do.
+		public static GameObject Prefab(GameObject go) {
+			Forget(go);
+			go.destroyed = false;
+			return go;
+		}
+		// Takes a tree out of the scene.
+		static void Forget(GameObject go) {
 			objects.Remove(go);
 			go.destroyed = true;
 			foreach (Transform child in go.transform.children) {
