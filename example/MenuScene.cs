@@ -10,11 +10,7 @@ public static class MenuScene {
 		root.AddComponent<Menu>();
 		DroidSelection selection = root.AddComponent<DroidSelection>();
 		root.AddComponent<TutorialScript>();
-		selection.droidArray = new DroidType[] {
-			Droid("Bolt", "BOLTDESCR", 0),
-			Droid("Spark", "SPARKDESCR", 500),
-			Droid("Titan", "TITANDESCR", 1500)
-		};
+		selection.droidArray = Droids();
 		selection.upgradesArray = new UpgradeType[] {
 			Upgrade("Health", "HealthLevel", 120, 20),
 			Upgrade("Nitro", "NitroLevel", 50, 10),
@@ -109,10 +105,6 @@ public static class MenuScene {
 		Obj("Main Camera", null, 0, 0, -10);
 		GameObject holder = Obj("MeshHolder", null, 0, 1, 0);
 		Obj("Mesh", holder, 0, 0, 0).AddComponent<SkinnedMeshRenderer>();
-	}
-
-	static DroidType Droid(string name, string description, float price) {
-		return new DroidType { droidName = name, droidDescription = description, mesh = new Mesh { name = name }, texture = Art(name), droidPrice = price };
 	}
 
 	// Five steps: the price of each level and the value it stores.

@@ -29,6 +29,15 @@ public static class Parts {
 		return new AudioClip { name = name, length = length };
 	}
 
+	// The droids of the inspector, in the menu and the game alike.
+	public static DroidType[] Droids() {
+		return new DroidType[] { Droid("Bolt", "BOLTDESCR", 0), Droid("Spark", "SPARKDESCR", 500), Droid("Titan", "TITANDESCR", 1500) };
+	}
+
+	static DroidType Droid(string name, string description, float price) {
+		return new DroidType { droidName = name, droidDescription = description, mesh = new Mesh { name = name }, texture = Art(name), droidPrice = price };
+	}
+
 	public static Collider Box(GameObject go, float x, float y, float z) {
 		Collider c = go.AddComponent<Collider>();
 		c.size = new Vector3(x, y, z);

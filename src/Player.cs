@@ -125,6 +125,7 @@ public class Player : MonoBehaviour
 	public bool progressAlreadySaved;
 	
 	public AudioClip[] playerVoices;
+	public DroidType[] droidArray;
 	[NonSerialized]
 	public float lastTimeSoundPlays;
 	
@@ -134,7 +135,13 @@ public class Player : MonoBehaviour
 	public IEnumerator Start ()
 	{	
 		LoadUpgrades();
+		// The animated droid child shows the droid chosen in the menu, as DroidSelection.LoadModel does.
+		mesh = transform.Find("Droid").gameObject;
+		droidMesh = droidArray[PlayerPrefs.GetInt("DroidToLoad")].mesh;
+		droidTexture = droidArray[PlayerPrefs.GetInt("DroidToLoad")].texture;
 		renderedMesh = mesh.transform.Find("Droid1Mesh");
+		renderedMesh.renderer.material.mainTexture = droidTexture;
+		((SkinnedMeshRenderer)renderedMesh.GetComponent("SkinnedMeshRenderer")).sharedMesh = droidMesh;
 		// The swipe threshold is a seventh of the screen width, so it scales with resolution. A
 		// 1050 px wide screen needs a 150 px drag.
 		swipeSensivity = Screen.width / 7;
