@@ -142,7 +142,7 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public bool playOnAwake;
-		public bool isPlaying;
+		internal bool isPlaying;
 		internal bool awoke;
 		bool on = true;
 
@@ -216,7 +216,7 @@ namespace UnityEngine {
 	}
 
 	public class ParticleSystem : Component {
-		public int emitted;
+		internal int emitted;
 		public void Emit(int count) {
 			emitted += count;
 		}

@@ -28,7 +28,7 @@ namespace UnityEngine {
 	// The host's side of the stand-in: scenes by index and name, and one frame at a time.
 	public static class Engine {
 		public const float step = 1 / 30f;
-		public static int frameCount;
+		internal static int frameCount;
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> routines = new List<Coroutine>();
 		internal static List<Invocation> invokes = new List<Invocation>();

@@ -10,9 +10,6 @@ namespace UnityEngine {
 			this.x = x;
 			this.y = y;
 		}
-		public static Vector2 operator +(Vector2 a, Vector2 b) {
-			return new Vector2(a.x + b.x, a.y + b.y);
-		}
 		public static Vector2 operator -(Vector2 a, Vector2 b) {
 			return new Vector2(a.x - b.x, a.y - b.y);
 		}
@@ -28,7 +25,7 @@ namespace UnityEngine {
 			this.z = z;
 		}
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
-		public static Vector3 Scale(Vector3 a, Vector3 b) {
+		internal static Vector3 Scale(Vector3 a, Vector3 b) {
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 		public static Vector3 operator +(Vector3 a, Vector3 b) {

@@ -30,9 +30,6 @@ namespace UnityEngine {
 			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		}
 
-		public static Object Instantiate(Object original) {
-			return Instantiate(original, ((GameObject)original).transform.position, Quaternion.identity);
-		}
 		// Copies a GameObject tree with its components; references inside the tree point at the copies.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
@@ -184,9 +181,6 @@ namespace UnityEngine {
 		public AudioSource audio { get { return gameObject.audio; } }
 		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
 
-		public Component GetComponent(Type type) {
-			return gameObject.GetComponent(type);
-		}
 		public Component GetComponent(string type) {
 			return gameObject.GetComponent(type);
 		}

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum ForceMode { Force, Impulse }
+	public enum ForceMode { Impulse }
 
 	public class Rigidbody : Component {
 		public Vector3 velocity;
@@ -41,15 +41,15 @@ namespace UnityEngine {
 			this.center = center;
 			this.size = size;
 		}
-		public Vector3 min { get { return center - size * 0.5f; } }
-		public Vector3 max { get { return center + size * 0.5f; } }
-		public bool Intersects(Bounds b) {
+		internal Vector3 min { get { return center - size * 0.5f; } }
+		internal Vector3 max { get { return center + size * 0.5f; } }
+		internal bool Intersects(Bounds b) {
 			return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
 		}
 	}
 
 	public static class Physics {
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		internal static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		internal static HashSet<KeyValuePair<Collider, Collider>> contacts = new HashSet<KeyValuePair<Collider, Collider>>();
 
 		static List<Collider> Colliders() {
