@@ -57,8 +57,9 @@ public static class GameScene {
 		Tex("Black", global, 30, "Black").color = new Color(0, 0, 0, 1);
 
 		Obj("Main Camera", null, 0, 0, -10);
-		Obj("StartDoor", null, 0, 2, 0).AddComponent<Animation>();
-		GameObject.Find("StartDoor").AddComponent<Renderer>();
+		GameObject door = Obj("StartDoor", null, 0, 2, 0);
+		door.AddComponent<Animation>();
+		door.AddComponent<Renderer>();
 		GameObject professor = Obj("Professor", null, 3, 2, 0);
 		professor.AddComponent<Animation>();
 		professor.AddComponent<Renderer>();
