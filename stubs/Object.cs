@@ -87,7 +87,7 @@ namespace UnityEngine {
 		internal List<Component> components = new List<Component>();
 		public Transform transform;
 		public int layer;
-		public bool activeSelf = true;
+		internal bool activeSelf = true;
 
 		public GameObject(string name) {
 			this.name = name;

@@ -147,11 +147,11 @@ public class GameTests {
 			Assert.Contains("HitSparks(Clone)", s.Do("world"));
 			s.Do("wait 2");
 			Assert.Equal(condition.restoring, player.state);
-			Assert.True(player.shieldSphere.gameObject.activeSelf);
+			Assert.True(player.shieldSphere.active);
 			Assert.Equal(player.transform, player.root.parent.parent);
 			s.Do("wait 3");
 			Assert.Equal(condition.normal, player.state);
-			Assert.False(player.shieldSphere.gameObject.activeSelf);
+			Assert.False(player.shieldSphere.active);
 			Drop(s, "Prefabs/Obstacles/Medium/Electric", player.transform.position.x);
 			float health = player.health;
 			s.Do("wait 0.2");
