@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Coins : MonoBehaviour {
 	public GameObject coinParticle;
+	public bool taken = false;
 	public coinType type = coinType.small;
 	// Use this for initialization
 	void Start () {
@@ -15,6 +16,9 @@ public class Coins : MonoBehaviour {
 	}
 	
 	public void OnTriggerEnter (Collider player) {
+		if (taken) {
+			return;
+		}
 		if (type == coinType.small) {
 			// DontRequireReceiver means touching objects with no AddCoin handler are ignored
 			// without an error.
@@ -25,10 +29,11 @@ public class Coins : MonoBehaviour {
 			player.transform.root.SendMessage("AddCoin", 9, SendMessageOptions.DontRequireReceiver);
 		} 
 		if (coinParticle) {
-			Instantiate(coinParticle, transform.position, new Quaternion(0, 0, 0, 0));
+			Instantiate(coinParticle, transform.position, Quaternion.identity);
 		} 
-		// Parking at Vector3.zero takes the coin out of play, but there is no taken flag, so a
-		// collider at the origin could collect it again.
+		// Parked at Vector3.zero; the taken flag stops a collider at the origin from collecting it
+		// again.
 		transform.position = Vector3.zero;
+		taken = true;
 	}
 }

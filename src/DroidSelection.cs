@@ -129,10 +129,9 @@ public class DroidSelection : MonoBehaviour {
 			}
 		} else if (touch.phase == TouchPhase.Moved) {
 			direction = touch.position - startPos;
-			// A swipe of the full screen width turns the model 360 degrees. Screen.width/360 is
-			// integer division, so with 720 pixels it is 2 and 1 pixel equals half a degree; below
-			// 360 pixels the divisor becomes 0.
-			float currentEulerY = lastModelEulerAngles.y - direction.x / (Screen.width / 360);
+			// A swipe of the full screen width turns the model 360 degrees, so with 720 pixels 1
+			// pixel equals half a degree.
+			float currentEulerY = lastModelEulerAngles.y - direction.x / (Screen.width / 360f);
 			modelHolder.transform.eulerAngles = new Vector3(modelHolder.transform.eulerAngles.x, currentEulerY, modelHolder.transform.eulerAngles.z);	
 			if (upgradeButtonPressed) {
 				lightButton.guiTexture.pixelInset = upgradeButtonRect;
@@ -305,8 +304,9 @@ public class DroidSelection : MonoBehaviour {
 		TextManager textManager = new TextManager(PlayerPrefs.GetString("Language"));
 		message.guiText.text = textManager.GetText(text);
 		cost.guiText.text = string.Empty;
-		// Both buttons only close the dialog; the OK path is still gated by EnoughMoney against
-		// the last costToCheck.
+		// Both buttons only close the dialog; the OK path is gated by EnoughMoney, so the price
+		// given here replaces the last dialog's cost.
+		costToCheck = price;
 		okButtonInvoke = backInvoke;
 		backButtonInvoke = backInvoke;
 		dialog.active = true;

@@ -92,7 +92,7 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 	{
 		// The level extends downward (negative y); pieces are stacked below lastPositionY until
 		// viewDistance is covered.
-		while (this.metarig.position.y > this.lastPositionY + this.viewDistance)
+		while (this.metarig.position.y < this.lastPositionY + this.viewDistance)
 		{
 			UnityEngine.GameObject prefab = this.obstacles[UnityEngine.Random.Range(0, this.obstacles.Length)];
 			UnityEngine.Vector3 position = new UnityEngine.Vector3((float)0, this.lastPositionY - this.generationOffset, this.metarig.position.z);

@@ -498,7 +498,8 @@ public class Menu : MonoBehaviour
 			// 0.17 s, so the clamped lerp places the panel exactly on its end position before
 			// needMove turns off.
 			float time = (Time.time - lastShowOptionsTime) * 7;
-			if (moveDir == "up" && time < 1.2f)
+			// The direction follows the state, as another panel's slide resets moveDir.
+			if (processing == process.useOptions && time < 1.2f)
 			{
 				// Sliding up goes from -0.5 to 0, and sliding down goes from 0 to -1. Each runs
 				// from the panel's resting point rather than its current position.
@@ -509,7 +510,7 @@ public class Menu : MonoBehaviour
 			}
 			else
 			{
-				if (moveDir == "down" && time < 1.2f)
+				if (processing != process.useOptions && time < 1.2f)
 				{
 					float val = Mathf.Lerp(0, -1, time);
 					Vector3 newPosition = optionsScreen.transform.position;
@@ -775,9 +776,8 @@ public class Menu : MonoBehaviour
 
 	public virtual void  ShowRate()
 	{
-		// The options, rate and exit panels share lastShowOptionsTime and moveDir. Only one of
-		// them should animate at a time, because opening another resets the shared clock and
-		// direction.
+		// The options, rate and exit panels share lastShowOptionsTime and slide up while the
+		// state is theirs. Opening another restarts a slide still running, but cannot reverse it.
 		lastShowOptionsTime = Time.time;
 		processing = process.useRate;
 		moveDir = "up";
@@ -798,7 +798,7 @@ public class Menu : MonoBehaviour
 		if (needMoveRate)
 		{
 			float time = (Time.time - lastShowOptionsTime) * 7;
-			if (moveDir == "up" && time < 1.2f)
+			if (processing == process.useRate && time < 1.2f)
 			{
 				float val = Mathf.Lerp(-0.5f, 0, time);
 				Vector3 newPosition = rateScreen.transform.position;
@@ -807,7 +807,7 @@ public class Menu : MonoBehaviour
 			}
 			else
 			{
-				if (moveDir == "down" && time < 1.2f)
+				if (processing != process.useRate && time < 1.2f)
 				{
 					float val = Mathf.Lerp(0, -1, time);
 					Vector3 newPosition = rateScreen.transform.position;
@@ -912,7 +912,7 @@ public class Menu : MonoBehaviour
 		if (needMoveExit)
 		{
 			float time = (Time.time - lastShowOptionsTime) * 7;
-			if (moveDir == "up" && time < 1.2f)
+			if (processing == process.useExit && time < 1.2f)
 			{
 				float val = Mathf.Lerp(-0.5f, 0, time);
 				Vector3 newPosition = exitBack.transform.position;
@@ -921,7 +921,7 @@ public class Menu : MonoBehaviour
 			}
 			else
 			{
-				if (moveDir == "down" && time < 1.2f)
+				if (processing != process.useExit && time < 1.2f)
 				{
 					float val = Mathf.Lerp(0, -1, time);
 					Vector3 newPosition = exitBack.transform.position;

@@ -69,10 +69,18 @@ public class OnScreenJoystick:MonoBehaviour{
 						sliderX = rightBorder;
 				}
 			}
-			else if(touch.phase == TouchPhase.Ended){
+			else if(touch.phase == TouchPhase.Ended||touch.phase == TouchPhase.Canceled){
 				lastSlideTime = Time.time;
 				needSlide = true;
 			}
+		}
+		// A finger that lifts beside another one lets the slider spring back as well.
+		else {
+			foreach (Touch other in Input.touches)
+				if (other.phase == TouchPhase.Ended||other.phase == TouchPhase.Canceled){
+					lastSlideTime = Time.time;
+					needSlide = true;
+				}
 		}
 	}
 	

@@ -649,7 +649,8 @@ public class Player : MonoBehaviour
 				audio.PlayOneShot(playerVoices[UnityEngine.Random.Range(0, playerVoices.Length)]);
 				lastTimeSoundPlays = Time.time;
 			}
-		if (!(health > 0)) {
+		// The death sequence runs once; later hits on the dead droid only lower its health.
+		if (!(health > 0) && !levelGen.playerIsDead) {
 			MoveCamera("up");
 			globalObj.SendMessage("DrawFlash");
 			globalObj.SendMessage("ShowProfessorEndingSpeach");

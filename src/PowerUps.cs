@@ -24,7 +24,7 @@ public class PowerUps : MonoBehaviour {
 				player.transform.root.SendMessage("AddNitro", 40, SendMessageOptions.DontRequireReceiver);
 			} 
 			if (coinParticle) {
-				Instantiate(coinParticle, transform.position, new Quaternion(0, 0, 0, 0));
+				Instantiate(coinParticle, transform.position, Quaternion.identity);
 			} 
 			transform.position = Vector3.zero;
 			// Set last so a repeat trigger on the same pickup does nothing.

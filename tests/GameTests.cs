@@ -68,6 +68,10 @@ public class GameTests {
 
 	[Fact]
 	public void TheShaftIsGeneratedBelowHarderWithDepthAndRemovedAbove() {
+		using (Session s = new Session("", "Game")) {
+			LevelGenerator generator = s.Find<LevelGenerator>("_global");
+			Assert.True(generator.lastPositionY < PlayerOf(s).root.position.y - generator.viewDistance);
+		}
 		using (Session s = InGame()) {
 			LevelGenerator generator = s.Find<LevelGenerator>("_global");
 			Player player = PlayerOf(s);
@@ -121,6 +125,9 @@ public class GameTests {
 			Assert.Contains("sound: Coin", s.Do("wait 0.2"));
 			Assert.Equal(before + 9, generator.coins);
 			Assert.Contains("CoinText (152.8, 1212.1) size 30: " + generator.coins, s.Do("show"));
+			player.transform.position = Vector3.zero;
+			s.Do("wait 0.1");
+			Assert.Equal(before + 9, generator.coins);
 			player.health = 50;
 			player.nitro = 30;
 			Drop(s, "Prefabs/Bonus/Health", 0);
@@ -200,6 +207,11 @@ public class GameTests {
 			Assert.Equal(3, PlayerPrefs.GetInt("RobotNumber"));
 			Assert.Equal(12, PlayerPrefs.GetInt("Money"));
 			Assert.InRange(PlayerPrefs.GetInt("RecordHeight"), 5, (int)player.totalHeight);
+			float health = player.health;
+			Drop(s, "Prefabs/Obstacles/Medium/Electric", player.root.position.x);
+			s.Do("wait 0.2");
+			Assert.True(player.health < health);
+			Assert.Equal(3, PlayerPrefs.GetInt("RobotNumber"));
 			string ending = s.Do("wait 3", "show");
 			Assert.Matches("label: (That was a good fall|We will build|Too bad|It went deeper|Write down|Oh no|Bring me)", ending);
 			Assert.Contains("Pause/HomeButton", s.Do("wait 4.5", "show"));

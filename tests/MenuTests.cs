@@ -166,6 +166,16 @@ public class MenuTests {
 			Assert.Equal(process.useMenu, s.Find<Menu>("Menu").processing);
 			Assert.Contains("Menu/Main/PlayGameButton", s.Do("show"));
 		}
+		// A narrower screen turns the model by the same share of a full turn per width.
+		Screen.width = 300;
+		try {
+			using (Session s = AtMenu()) {
+				s.Do("tap 150 250", "wait 1.1");
+				Assert.Contains("MeshHolder at (0, 1, 0) scale (1, 1, 1) turn (0, -60, 0)", s.Do("drag 100 900 150 900", "world"));
+			}
+		} finally {
+			Screen.width = 720;
+		}
 	}
 
 	[Fact]

@@ -52,6 +52,21 @@ public class TestSceneTests {
 			Assert.Contains("JoystickSlider (287.6, 60.2, 144.9, 99.1)", s.Do("up", "wait 1", "show"));
 			s.Do("down 600 1000");
 			Assert.Equal(287.6f, joystick.sliderX, 1);
+			// A cancelled touch, and a finger lifted beside another one, release the slider too.
+			s.Do("up", "down 200 100");
+			Fingers(s, new Touch { position = new Vector2(200, 100), phase = TouchPhase.Canceled });
+			Assert.Equal(287.6f, joystick.sliderX, 1);
+			s.Do("down 200 100");
+			Fingers(s, new Touch { position = new Vector2(200, 100), phase = TouchPhase.Ended }, new Touch { position = new Vector2(600, 1000), phase = TouchPhase.Stationary });
+			Assert.Equal(287.6f, joystick.sliderX, 1);
 		}
+	}
+
+	// One frame with these fingers, then a second with none.
+	static void Fingers(Session s, params Touch[] touches) {
+		Input.touches = touches;
+		s.host.Frames(1);
+		Input.touches = new Touch[0];
+		s.Do("wait 1");
 	}
 }
