@@ -477,7 +477,6 @@ public class Menu : MonoBehaviour
 	{
 		lastShowOptionsTime = Time.time;
 		processing = process.useOptions;
-		moveDir = "up";
 		needMove = true;
 	}
 
@@ -485,7 +484,6 @@ public class Menu : MonoBehaviour
 	{
 		lastShowOptionsTime = Time.time;
 		processing = process.useMenu;
-		moveDir = "down";
 		needMove = true;
 		PlayerPrefs.Save();
 	}
@@ -498,7 +496,7 @@ public class Menu : MonoBehaviour
 			// 0.17 s, so the clamped lerp places the panel exactly on its end position before
 			// needMove turns off.
 			float time = (Time.time - lastShowOptionsTime) * 7;
-			// The direction follows the state, as another panel's slide resets moveDir.
+			// The panel slides up while the state is its own, and down after.
 			if (processing == process.useOptions && time < 1.2f)
 			{
 				// Sliding up goes from -0.5 to 0, and sliding down goes from 0 to -1. Each runs
@@ -780,7 +778,6 @@ public class Menu : MonoBehaviour
 		// state is theirs. Opening another restarts a slide still running, but cannot reverse it.
 		lastShowOptionsTime = Time.time;
 		processing = process.useRate;
-		moveDir = "up";
 		needMoveRate = true;
 	}
 
@@ -788,7 +785,6 @@ public class Menu : MonoBehaviour
 	{
 		lastShowOptionsTime = Time.time;
 		processing = process.useMenu;
-		moveDir = "down";
 		needMoveRate = true;
 		PlayerPrefs.Save();
 	}
@@ -894,7 +890,6 @@ public class Menu : MonoBehaviour
 	{
 		lastShowOptionsTime = Time.time;
 		processing = process.useExit;
-		moveDir = "up";
 		needMoveExit = true;
 	}
 
@@ -902,7 +897,6 @@ public class Menu : MonoBehaviour
 	{
 		lastShowOptionsTime = Time.time;
 		processing = process.useMenu;
-		moveDir = "down";
 		needMoveExit = true;
 		PlayerPrefs.Save();
 	}
