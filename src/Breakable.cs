@@ -16,7 +16,7 @@ public class Breakable : UnityEngine.MonoBehaviour
 	public virtual void  OnTriggerEnter(UnityEngine.Collider coll)
 	{
 		// Sound goes through the hitting object's root AudioSource, if it has one.
-		this.aud = (UnityEngine.AudioSource)((UnityEngine.Component)((UnityEngine.Component)coll).transform.root).gameObject.GetComponent("AudioSource");
+		this.aud = (UnityEngine.AudioSource)coll.transform.root.gameObject.GetComponent("AudioSource");
 		// The destroyed flag stops a second trigger in the same frame from breaking it twice.
 		if (!this.destroyed)
 		{
@@ -25,13 +25,13 @@ public class Breakable : UnityEngine.MonoBehaviour
 				this.aud.PlayOneShot(this.hitSound);
 			}
 			UnityEngine.GameObject original = (UnityEngine.GameObject)UnityEngine.Resources.Load("Prefabs/Misc/GreenParts");
-			UnityEngine.Object.Instantiate((UnityEngine.Object)original, ((UnityEngine.Component)coll).transform.position + new UnityEngine.Vector3(0, -1, 0), UnityEngine.Quaternion.identity);
+			UnityEngine.Object.Instantiate(original, coll.transform.position + new UnityEngine.Vector3(0, -1, 0), UnityEngine.Quaternion.identity);
 			UnityEngine.GameObject original2 = (UnityEngine.GameObject)UnityEngine.Resources.Load("Prefabs/Particles/GreenSparksPart");
-			UnityEngine.Object.Instantiate((UnityEngine.Object)original2, ((UnityEngine.Component)coll).transform.position + new UnityEngine.Vector3(0, -2, 0), UnityEngine.Quaternion.identity);
-			((UnityEngine.Component)this).transform.position = UnityEngine.Vector3.zero;
-			((UnityEngine.Component)((UnityEngine.Component)coll).transform.root).SendMessage("BreakableDamage", (object)10, UnityEngine.SendMessageOptions.DontRequireReceiver);
+			UnityEngine.Object.Instantiate(original2, coll.transform.position + new UnityEngine.Vector3(0, -2, 0), UnityEngine.Quaternion.identity);
+			this.transform.position = UnityEngine.Vector3.zero;
+			coll.transform.root.SendMessage("BreakableDamage", 10, UnityEngine.SendMessageOptions.DontRequireReceiver);
 			this.destroyed = true;
-			UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)this).gameObject);
+			UnityEngine.Object.Destroy(this.gameObject);
 		}
 	}
 }

@@ -95,8 +95,8 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 		while (this.metarig.position.y < this.lastPositionY + this.viewDistance)
 		{
 			UnityEngine.GameObject prefab = this.obstacles[UnityEngine.Random.Range(0, this.obstacles.Length)];
-			UnityEngine.Vector3 position = new UnityEngine.Vector3((float)0, this.lastPositionY - this.generationOffset, this.metarig.position.z);
-			UnityEngine.GameObject obj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)prefab, position, new UnityEngine.Quaternion((float)0, (float)0, (float)0, (float)0));
+			UnityEngine.Vector3 position = new UnityEngine.Vector3(0, this.lastPositionY - this.generationOffset, this.metarig.position.z);
+			UnityEngine.GameObject obj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(prefab, position, new UnityEngine.Quaternion(0, 0, 0, 0));
 			this.loadedObjects.Add(obj);
 			// The next piece starts at this piece's bottom, using collider height, so prefabs need
 			// a collider.
@@ -129,7 +129,7 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 				// own height above the player.
 				if (!(this.loadedObjects[0].transform.position.y <= this.metarig.position.y + this.loadedObjects[0].collider.bounds.size.y))
 				{
-					UnityEngine.Object.Destroy((UnityEngine.Object)this.loadedObjects[0]);
+					UnityEngine.Object.Destroy(this.loadedObjects[0]);
 					this.loadedObjects.RemoveAt(0);
 				}
 			}
@@ -142,8 +142,8 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 		float progress = - this.metarig.position.y / this.totalWay * 100;
 		// Rolling in 0..progress makes harder folders possible only as depth grows; the clamp
 		// keeps the roll below the last threshold of 99.
-		float roll = UnityEngine.Random.Range((float)0, progress);
-		roll = UnityEngine.Mathf.Clamp(roll, (float)0, (float)99);
+		float roll = UnityEngine.Random.Range(0f, progress);
+		roll = UnityEngine.Mathf.Clamp(roll, 0, 99);
 		int i;
 		for (i = 0; i < this.chanceArray.Length; i += 1)
 		{
@@ -159,7 +159,7 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 		float posY = this.lastPositionY - this.generationOffset;
 		UnityEngine.Vector3 rigPosition = this.metarig.position;
 		UnityEngine.Vector3 position = new UnityEngine.Vector3(posX, posY, rigPosition.z);
-		UnityEngine.GameObject obstacle = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)prefab, position, new UnityEngine.Quaternion((float)0, (float)0, (float)0, (float)0));
+		UnityEngine.GameObject obstacle = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(prefab, position, new UnityEngine.Quaternion(0, 0, 0, 0));
 		int flipRoll = UnityEngine.Random.Range(0, 100);
 		// Roughly half of obstacles are mirrored on x for variety.
 		if (flipRoll > 50)
@@ -177,8 +177,8 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 		while (this.metarig.position.y - this.viewDistance * 4 < this.lastBackgroundPosition)
 		{
 			UnityEngine.GameObject prefab = this.backgrounds[UnityEngine.Random.Range(0, this.backgrounds.Length)];
-			UnityEngine.Vector3 position = new UnityEngine.Vector3((float)0, this.lastBackgroundPosition, (float)0);
-			UnityEngine.GameObject obj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)prefab, position, new UnityEngine.Quaternion((float)0, (float)0, (float)0, (float)0));
+			UnityEngine.Vector3 position = new UnityEngine.Vector3(0, this.lastBackgroundPosition, 0);
+			UnityEngine.GameObject obj = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(prefab, position, new UnityEngine.Quaternion(0, 0, 0, 0));
 			this.loadedBackgrounds.Add(obj);
 			// Backgrounds are tiled every 28 units, which assumes each background prefab is 28
 			// units tall.
@@ -193,7 +193,7 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 			// Removes the oldest background once it is more than 10 units above the player.
 			if (!(this.loadedBackgrounds[0].transform.position.y <= this.metarig.position.y + 10))
 			{
-				UnityEngine.Object.Destroy((UnityEngine.Object)this.loadedBackgrounds[0]);
+				UnityEngine.Object.Destroy(this.loadedBackgrounds[0]);
 				this.loadedBackgrounds.RemoveAt(0);
 			}
 		}
@@ -201,8 +201,8 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 	public virtual void  GenerateOneBack()
 	{
 		UnityEngine.GameObject prefab = this.backgrounds[UnityEngine.Random.Range(0, this.backgrounds.Length)];
-		UnityEngine.Vector3 position = new UnityEngine.Vector3((float)0, this.lastBackgroundPosition, (float)0);
-		UnityEngine.GameObject background = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)prefab, position, new UnityEngine.Quaternion((float)0, (float)0, (float)0, (float)0));
+		UnityEngine.Vector3 position = new UnityEngine.Vector3(0, this.lastBackgroundPosition, 0);
+		UnityEngine.GameObject background = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(prefab, position, new UnityEngine.Quaternion(0, 0, 0, 0));
 		this.loadedBackgrounds.Add(background);
 		this.lastBackgroundPosition = position.y - 28;
 	}
@@ -222,8 +222,8 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 		int coinType;
 		coinType = 0;
 		float progress = - this.metarig.position.y / this.totalWay * 100;
-		float roll = UnityEngine.Random.Range((float)0, progress);
-		roll = UnityEngine.Mathf.Clamp(roll, (float)0, (float)99);
+		float roll = UnityEngine.Random.Range(0f, progress);
+		roll = UnityEngine.Mathf.Clamp(roll, 0, 99);
 		int i;
 		for (i = 0; i < this.coinsArray.Length; i += 1)
 		{
@@ -242,7 +242,7 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 		// Any existing coins or bonus are destroyed before a new group is placed.
 		for (j = 0; j < this.loadedBonuses.Count; j += 1)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)this.loadedBonuses[j]);
+			UnityEngine.Object.Destroy(this.loadedBonuses[j]);
 		}
 		this.loadedBonuses.Clear();
 		int k;
@@ -266,9 +266,9 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 			float posY = coinY;
 			UnityEngine.Vector3 rigPosition = this.metarig.position;
 			position = new UnityEngine.Vector3(posX, posY, rigPosition.z);
-			coinObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)coinPrefab, position, new UnityEngine.Quaternion((float)0, (float)0, (float)0, (float)0));
+			coinObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(coinPrefab, position, new UnityEngine.Quaternion(0, 0, 0, 0));
 			coin = coinObject.transform.FindChild("Coin");
-			((UnityEngine.Component)coin).animation["Rotation"].speed = UnityEngine.Random.Range(0.8f, 1.3f);
+			coin.animation["Rotation"].speed = UnityEngine.Random.Range(0.8f, 1.3f);
 			this.loadedBonuses.Add(coinObject);
 		}
 		// Records the last coin's y so the 35-unit gap is measured from the group's bottom.
@@ -286,7 +286,7 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 		int i;
 		for (i = 0; i < this.loadedBonuses.Count; i += 1)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)this.loadedBonuses[i]);
+			UnityEngine.Object.Destroy(this.loadedBonuses[i]);
 		}
 		this.loadedBonuses.Clear();
 		this.FindNewPosition(startY);
@@ -294,7 +294,7 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 		float posY = startY;
 		UnityEngine.Vector3 rigPosition = this.metarig.position;
 		UnityEngine.Vector3 position = new UnityEngine.Vector3(posX, posY, rigPosition.z);
-		UnityEngine.GameObject bonus = (UnityEngine.GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)prefab, position, new UnityEngine.Quaternion((float)0, (float)0, (float)0, (float)0));
+		UnityEngine.GameObject bonus = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(prefab, position, new UnityEngine.Quaternion(0, 0, 0, 0));
 		this.loadedBonuses.Add(bonus);
 		this.lastBonusGenerationPos = startY;
 	}
@@ -327,9 +327,9 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 		int i;
 		for (i = 0; i < this.loadedObjects.Count; i += 1)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)this.loadedObjects[i]);
+			UnityEngine.Object.Destroy(this.loadedObjects[i]);
 		}
-		UnityEngine.Object.Instantiate((UnityEngine.Object)this.finishRoom, new UnityEngine.Vector3((float)0, this.metarig.position.y - 40, (float)0), new UnityEngine.Quaternion((float)0, (float)0, (float)0, (float)0));
+		UnityEngine.Object.Instantiate(this.finishRoom, new UnityEngine.Vector3(0, this.metarig.position.y - 40, 0), new UnityEngine.Quaternion(0, 0, 0, 0));
 		this.StopGeneration = true;
 	}
 }

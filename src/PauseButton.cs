@@ -6,7 +6,7 @@ public class PauseButton : UnityEngine.MonoBehaviour
 	public LevelGenerator levelGen;
 	public virtual void  Start()
 	{
-		this.levelGen = (LevelGenerator)((UnityEngine.Component)((UnityEngine.Component)this).transform.root).gameObject.GetComponent("LevelGenerator");
+		this.levelGen = (LevelGenerator)this.transform.root.gameObject.GetComponent("LevelGenerator");
 	}
 	public virtual void  Update()
 	{
@@ -17,6 +17,6 @@ public class PauseButton : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void  OnMouseDown()
 	{
-		((UnityEngine.Component)((UnityEngine.Component)this).transform.root).SendMessage("SwitchPause");
+		this.transform.root.SendMessage("SwitchPause");
 	}
 }

@@ -6,7 +6,7 @@ public class SelfDestruction : UnityEngine.MonoBehaviour
 	public virtual void  Start()
 	{
 		// Destroys the object after a delay in seconds set when it starts.
-		UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)this).gameObject, this.time);
+		UnityEngine.Object.Destroy(this.gameObject, this.time);
 	}
 	public virtual void  Update()
 	{

@@ -39,27 +39,27 @@ public class StartStuff : UnityEngine.MonoBehaviour
 	}
 	public virtual IEnumerator  OpenStartDoor()
 	{
-		yield return new UnityEngine.WaitForSeconds((float)3);
+		yield return new UnityEngine.WaitForSeconds(3);
 		this.startDoor.animation.Play();
 		this.player.audio.PlayOneShot((UnityEngine.AudioClip)UnityEngine.Resources.Load("Sounds/Misc/Dooropen"));
 	}
 	public virtual IEnumerator  ShowGameGui()
 	{
-		yield return new UnityEngine.WaitForSeconds((float)2);
-		((UnityEngine.Component)((UnityEngine.Component)this).transform.root).SendMessage("ShowGameGUI");
+		yield return new UnityEngine.WaitForSeconds(2);
+		this.transform.root.SendMessage("ShowGameGUI");
 	}
 	public virtual void  AnimateProfessor()
 	{
 		// Int Range excludes 4, so the clip is Start01, Start02 or Start03.
 		this.professor.animation.Play("Start0" + UnityEngine.Random.Range(1, 4));
 		// The professor is removed after 6 seconds.
-		UnityEngine.Object.Destroy((UnityEngine.Object)this.professor, (float)6);
-		((UnityEngine.Component)((UnityEngine.Component)this).transform.root).SendMessage("ShowProfessorSpeach");
+		UnityEngine.Object.Destroy(this.professor, 6);
+		this.transform.root.SendMessage("ShowProfessorSpeach");
 	}
 	public virtual void  HideLoading()
 	{
-		this.black = ((UnityEngine.Component)this).transform.Find("Black");
-		((UnityEngine.Component)this.black).guiTexture.pixelInset = new UnityEngine.Rect((float)0, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height);
+		this.black = this.transform.Find("Black");
+		this.black.guiTexture.pixelInset = new UnityEngine.Rect(0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height);
 		// The fade timer starts here and is read each frame by HidingLoadScreen.
 		this.lastTimeHideLoad = UnityEngine.Time.time;
 		this.needHideLoadScreen = true;
@@ -68,14 +68,14 @@ public class StartStuff : UnityEngine.MonoBehaviour
 	{
 		float elapsed = UnityEngine.Time.time - this.lastTimeHideLoad;
 		// The factor of 2 makes the fade last half a second: at 0.25 s alpha is 0.5.
-		float alpha = UnityEngine.Mathf.Lerp((float)1, (float)0, elapsed * 2);
-		UnityEngine.Color color = ((UnityEngine.Component)this.black).guiTexture.color;
+		float alpha = UnityEngine.Mathf.Lerp(1, 0, elapsed * 2);
+		UnityEngine.Color color = this.black.guiTexture.color;
 		color.a = alpha;
-		((UnityEngine.Component)this.black).guiTexture.color = color;
+		this.black.guiTexture.color = color;
 		// After the fade, the black overlay is deactivated, though needHideLoadScreen stays set.
 		if (!(elapsed * 2 <= 1))
 		{
-			((UnityEngine.Component)this.black).active = false;
+			this.black.active = false;
 		}
 	}
 	public virtual void  CheckSoundAndMusic()
@@ -84,11 +84,11 @@ public class StartStuff : UnityEngine.MonoBehaviour
 		if (UnityEngine.PlayerPrefs.GetInt("Music") == 1)
 		{
 			this.musicOn = true;
-			((UnityEngine.Behaviour)((UnityEngine.Component)this).audio).enabled = true;
+			this.audio.enabled = true;
 		}else
 		{
 			this.musicOn = false;
-			((UnityEngine.Behaviour)((UnityEngine.Component)this).audio).enabled = false;
+			this.audio.enabled = false;
 		}
 	}
 }

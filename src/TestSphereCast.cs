@@ -13,13 +13,13 @@ public class TestSphereCast : UnityEngine.MonoBehaviour
 	public virtual void  Update()
 	{
 		// The radius follows the object's scale, matching a unit sphere's visual size.
-		this.collisionRadius = ((UnityEngine.Component)this).transform.localScale.x * 0.5f;
+		this.collisionRadius = this.transform.localScale.x * 0.5f;
 		if (this.PositionIsFree())
 		{
-			((UnityEngine.Component)this).gameObject.renderer.material.color = UnityEngine.Color.white;
+			this.gameObject.renderer.material.color = UnityEngine.Color.white;
 		}else
 		{
-			((UnityEngine.Component)this).gameObject.renderer.material.color = UnityEngine.Color.red;
+			this.gameObject.renderer.material.color = UnityEngine.Color.red;
 		}
 	}
 	public virtual bool PositionIsFree()
@@ -27,6 +27,6 @@ public class TestSphereCast : UnityEngine.MonoBehaviour
 		// 512 is layer 9; inverting the mask tests every layer except that one.
 		int layerMask = 512;
 		layerMask = ~layerMask;
-		return !UnityEngine.Physics.CheckSphere(((UnityEngine.Component)this).transform.position, this.collisionRadius, layerMask);
+		return !UnityEngine.Physics.CheckSphere(this.transform.position, this.collisionRadius, layerMask);
 	}
 }

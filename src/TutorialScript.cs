@@ -18,9 +18,9 @@ public class TutorialScript : UnityEngine.MonoBehaviour
 	public DroidSelection selectionScript;
 	public virtual void  Start()
 	{
-		this.selectionScript = (DroidSelection)((UnityEngine.Component)this).gameObject.GetComponent("DroidSelection");
-		this.menu = (Menu)((UnityEngine.Component)this).gameObject.GetComponent("Menu");
-		this.tutorial = ((UnityEngine.Component)this).transform.Find("Tutorial");
+		this.selectionScript = (DroidSelection)this.gameObject.GetComponent("DroidSelection");
+		this.menu = (Menu)this.gameObject.GetComponent("Menu");
+		this.tutorial = this.transform.Find("Tutorial");
 		this.DrawTutorial();
 	}
 	public virtual void  DrawTutorial()
@@ -36,9 +36,9 @@ public class TutorialScript : UnityEngine.MonoBehaviour
 		UnityEngine.Screen.height * 0.03f, // top 
 		width, // width
 		height); // height
-		((UnityEngine.Component)this.tutBack).guiTexture.pixelInset = this.tutBackRect;
+		this.tutBack.guiTexture.pixelInset = this.tutBackRect;
 		this.background = this.tutorial.Find("Black");
-		((UnityEngine.Component)this.background).guiTexture.pixelInset = new UnityEngine.Rect((float)0, (float)0, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height);
+		this.background.guiTexture.pixelInset = new UnityEngine.Rect(0, 0, UnityEngine.Screen.width, UnityEngine.Screen.height);
 		//textures draw
 		string lang = UnityEngine.PlayerPrefs.GetString("Language");
 		// The language code from PlayerPrefs is appended to the resource name, so each language
@@ -47,7 +47,7 @@ public class TutorialScript : UnityEngine.MonoBehaviour
 		this.tutorTex02 = (UnityEngine.Texture2D)UnityEngine.Resources.Load("Textures/Gui/Tutorial/Tutorial2" + lang);
 		// Always restarts on page one whenever the tutorial is redrawn.
 		this.tutorPage = 1;
-		((UnityEngine.Component)this.tutBack).guiTexture.texture = this.tutorTex01;
+		this.tutBack.guiTexture.texture = this.tutorTex01;
 	}
 	public virtual void  Update()
 	{
@@ -62,7 +62,7 @@ public class TutorialScript : UnityEngine.MonoBehaviour
 		position.y = 0;
 		this.tutorial.position = position;
 		this.DrawTutorial();
-		((UnityEngine.Component)this.tutorial).active = true;
+		this.tutorial.active = true;
 		this.fromMenu = true;
 		// The short delay keeps the tap that opened the tutorial from being read as a page turn.
 		yield return new UnityEngine.WaitForSeconds(0.2f);
@@ -74,7 +74,7 @@ public class TutorialScript : UnityEngine.MonoBehaviour
 		position.y = 0;
 		this.tutorial.position = position;
 		this.DrawTutorial();
-		((UnityEngine.Component)this.tutorial).active = true;
+		this.tutorial.active = true;
 		this.fromMenu = false;
 		yield return new UnityEngine.WaitForSeconds(0.2f);
 		this.menu.processing = process.useTutorial;
@@ -99,16 +99,16 @@ public class TutorialScript : UnityEngine.MonoBehaviour
 			{
 				if (this.menu.sound)
 				{
-					((UnityEngine.Component)this).audio.PlayOneShot((UnityEngine.AudioClip)UnityEngine.Resources.Load("Sounds/Misc/Button"));
+					this.audio.PlayOneShot((UnityEngine.AudioClip)UnityEngine.Resources.Load("Sounds/Misc/Button"));
 				}
 				this.tutorPage = 2;
-				((UnityEngine.Component)this.tutBack).guiTexture.texture = this.tutorTex02;
+				this.tutBack.guiTexture.texture = this.tutorTex02;
 			}else
 			if (touch && this.tutorPage == 2)
 			{
 				if (this.menu.sound)
 				{
-					((UnityEngine.Component)this).audio.PlayOneShot((UnityEngine.AudioClip)UnityEngine.Resources.Load("Sounds/Misc/Button"));
+					this.audio.PlayOneShot((UnityEngine.AudioClip)UnityEngine.Resources.Load("Sounds/Misc/Button"));
 				}
 				// The second page closes back to the menu when opened from there, otherwise it
 				// starts the game.
@@ -133,8 +133,8 @@ public class TutorialScript : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void  CloseTutorial()
 	{
-		((UnityEngine.Component)this.tutorial).active = false;
-		((UnityEngine.Component)this.tutBack).guiTexture.texture = this.tutorTex01;
+		this.tutorial.active = false;
+		this.tutBack.guiTexture.texture = this.tutorTex01;
 		if (this.fromMenu)
 		{
 			this.menu.processing = process.useMenu;
