@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 [Serializable]
 public class LevelGenerator : UnityEngine.MonoBehaviour
 {

@@ -1,6 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using System.IO;
 using System.Collections;
 [Serializable]
@@ -25,11 +23,11 @@ public class TextManager
 		string path = "Languages/" + filename;
 		// Read the file
 		UnityEngine.TextAsset textAsset = (UnityEngine.TextAsset)UnityEngine.Resources.Load(path, typeof(UnityEngine.TextAsset));
-		int result;
+		bool result;
 		if (textAsset == null)
 		{
 			UnityEngine.Debug.Log(path + " file not found.");
-			result = 0;
+			result = false;
 		}else
 		{
 			// Precaution
@@ -56,18 +54,13 @@ public class TextManager
 				this.textTable.Add(key, text);
 			}
 			stringReader.Close();
-			result = 1;
+			result = true;
 		}
-		return result != 0;
+		return result;
 	}
 	public virtual string GetText(string key)
 	{
 		// A missing key yields null.
-		object result = this.textTable[key];
-		if (!(result is string))
-		{
-			result = Boo.Lang.Runtime.RuntimeServices.Coerce(result, typeof(string));
-		}
-		return (string)result;
+		return (string)this.textTable[key];
 	}
 }
