@@ -153,10 +153,7 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 			}
 		}
 		UnityEngine.GameObject prefab = this.obstacles[UnityEngine.Random.Range(0, this.obstacles.Length)];
-		float posX = 0;
-		float posY = this.lastPositionY - this.generationOffset;
-		UnityEngine.Vector3 rigPosition = this.metarig.position;
-		UnityEngine.Vector3 position = new UnityEngine.Vector3(posX, posY, rigPosition.z);
+		UnityEngine.Vector3 position = new UnityEngine.Vector3(0, this.lastPositionY - this.generationOffset, this.metarig.position.z);
 		UnityEngine.GameObject obstacle = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(prefab, position, new UnityEngine.Quaternion(0, 0, 0, 0));
 		int flipRoll = UnityEngine.Random.Range(0, 100);
 		// Roughly half of obstacles are mirrored on x for variety.
@@ -217,8 +214,7 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 		}
 		// Range with ints excludes the top, so 2 to 14 coins.
 		int coinCount = UnityEngine.Random.Range(2, 15);
-		int coinType;
-		coinType = 0;
+		int coinIndex = 0;
 		float progress = - this.metarig.position.y / this.totalWay * 100;
 		float roll = UnityEngine.Random.Range(0f, progress);
 		roll = UnityEngine.Mathf.Clamp(roll, 0, 99);
@@ -229,13 +225,12 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 			// coinsArray must not have more entries than chanceArray.
 			if (!(roll >= this.chanceArray[i]))
 			{
-				coinType = i;
+				coinIndex = i;
 				break;
 			}
 		}
-		UnityEngine.GameObject coinPrefab = this.coinsArray[coinType];
-		float coinY;
-		coinY = 0;
+		UnityEngine.GameObject coinPrefab = this.coinsArray[coinIndex];
+		float coinY = 0;
 		int j;
 		// Any existing coins or bonus are destroyed before a new group is placed.
 		for (j = 0; j < this.loadedBonuses.Count; j += 1)
@@ -260,10 +255,7 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 				// overlap an obstacle.
 				this.FindNewPosition(coinY);
 			}
-			float posX = this.coinXpos;
-			float posY = coinY;
-			UnityEngine.Vector3 rigPosition = this.metarig.position;
-			position = new UnityEngine.Vector3(posX, posY, rigPosition.z);
+			position = new UnityEngine.Vector3(this.coinXpos, coinY, this.metarig.position.z);
 			coinObject = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(coinPrefab, position, new UnityEngine.Quaternion(0, 0, 0, 0));
 			coin = coinObject.transform.FindChild("Coin");
 			coin.animation["Rotation"].speed = UnityEngine.Random.Range(0.8f, 1.3f);
@@ -288,10 +280,7 @@ public class LevelGenerator : UnityEngine.MonoBehaviour
 		}
 		this.loadedBonuses.Clear();
 		this.FindNewPosition(startY);
-		float posX = this.coinXpos;
-		float posY = startY;
-		UnityEngine.Vector3 rigPosition = this.metarig.position;
-		UnityEngine.Vector3 position = new UnityEngine.Vector3(posX, posY, rigPosition.z);
+		UnityEngine.Vector3 position = new UnityEngine.Vector3(this.coinXpos, startY, this.metarig.position.z);
 		UnityEngine.GameObject bonus = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(prefab, position, new UnityEngine.Quaternion(0, 0, 0, 0));
 		this.loadedBonuses.Add(bonus);
 		this.lastBonusGenerationPos = startY;

@@ -12,12 +12,12 @@ public class Cell
 	public string cellAction;
 	public UnityEngine.Rect cellPosition;
 	
-	public Cell(UnityEngine.Texture2D tex, bool typein, int cv, string ca, UnityEngine.Rect pos)
+	public Cell(UnityEngine.Texture2D tex, bool multiply, int value, string action, UnityEngine.Rect pos)
 	{
 		cellTexture = tex;
-		type = typein;
-		cellValue = cv;
-		cellAction = ca;
+		type = multiply;
+		cellValue = value;
+		cellAction = action;
 		cellPosition = pos;
 	}
 }
@@ -36,7 +36,7 @@ public class TestGenerator : UnityEngine.MonoBehaviour
 	public virtual void Start ()
 	{
 		// Must stay 5 by 5 to match cellCount in GeneratePlayField.
-		cellArray = (Cell[,])Array.CreateInstance(typeof(Cell),new int[]{5,5});
+		cellArray = new Cell[5, 5];
 		GeneratePlayField ();
 	}
 	
@@ -46,18 +46,17 @@ public class TestGenerator : UnityEngine.MonoBehaviour
 	
 	public virtual void  GeneratePlayField ()
 	{
-		float cellSpacing;
-		cellSpacing = 5;
-		var cellCount  /* int */ = 5;
+		float cellSpacing = 5;
+		int cellCount = 5;
 		// Five tiles and six 5-pixel gaps span the screen width; 480 pixels gives (480 - 30) / 5 =
 		// 90.
-		var tSize  /* float */ = (UnityEngine.Screen.width - cellSpacing * (cellCount + 1)) / cellCount;
-		for (var p = 0; (p < cellCount); p++) {
-			var yPos  /* float */ = cellSpacing + (tSize * p + cellSpacing * p);
-			for (var i = 0; (i < cellCount); i++) {
-				var xPos  /* float */ = cellSpacing + (tSize * i + cellSpacing * i);
-				var gCell  /* GameObject */ = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(cellTest, new UnityEngine.Vector3(0, 0, 100), UnityEngine.Quaternion.identity);
-				var rct  /* Rect */ = new UnityEngine.Rect(xPos, yPos, tSize, tSize);
+		float tSize = (UnityEngine.Screen.width - cellSpacing * (cellCount + 1)) / cellCount;
+		for (int p = 0; p < cellCount; p++) {
+			float yPos = cellSpacing + (tSize * p + cellSpacing * p);
+			for (int i = 0; i < cellCount; i++) {
+				float xPos = cellSpacing + (tSize * i + cellSpacing * i);
+				UnityEngine.GameObject gCell = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(cellTest, new UnityEngine.Vector3(0, 0, 100), UnityEngine.Quaternion.identity);
+				UnityEngine.Rect rct = new UnityEngine.Rect(xPos, yPos, tSize, tSize);
 				gCell.guiTexture.pixelInset = rct;
 				// Indexed as [row, column].
 				cellArray[p,i] = FillCell(gCell, rct);
@@ -68,24 +67,24 @@ public class TestGenerator : UnityEngine.MonoBehaviour
 	public virtual Cell FillCell (UnityEngine.GameObject instance, UnityEngine.Rect rectangle)
 	{
 		UnityEngine.Texture2D tex = null;
-		bool coinBool;
+		bool multiply;
 		int coinVal = 0;
 		string coinAction = null;
 		// The upper bound is exclusive, so this is 0 or 1 with even odds.
-		var coinIndexer  /* int */ = UnityEngine.Random.Range(0, 2);
-		if ((coinIndexer == 0)) {
+		int coinIndexer = UnityEngine.Random.Range(0, 2);
+		if (coinIndexer == 0) {
 			tex = blueTexture;
-			coinBool = false;
+			multiply = false;
 			// Scores run from 0 to 998.
 			coinVal = UnityEngine.Random.Range(0, 999);
 		} else {
 			tex = redTexture;
-			coinBool = true;
+			multiply = true;
 			// Red tiles keep a value of 0; blue tiles keep a null action.
 			coinAction = "Multiply";
 		}
 		instance.guiTexture.texture = tex;
-		return new Cell(tex, coinBool, coinVal, coinAction, rectangle);
+		return new Cell(tex, multiply, coinVal, coinAction, rectangle);
 	}
 	
 	public virtual void  Main ()
