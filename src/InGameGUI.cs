@@ -156,8 +156,7 @@ public class InGameGUI : MonoBehaviour
 
     public virtual void SetPause(bool pause)
     {
-        bool flag = true;
-        if (pause == flag)
+        if (pause)
         {
             pauseScreen.active = true;
             Time.timeScale = 0;
@@ -183,9 +182,8 @@ public class InGameGUI : MonoBehaviour
 
     public virtual void SetAd(bool condition)
     {
-        bool flag = true;
         showAd = condition;
-        if (condition == flag)
+        if (condition)
         {
             adMob.SendMessage("Show");
         }
@@ -228,7 +226,7 @@ public class InGameGUI : MonoBehaviour
         nitro.guiTexture.pixelInset = new Rect(Screen.width / 77.41f, Screen.height - healthMaxHeight, Screen.width / 16.415f, healthMaxHeight);
         float topBarWidth = Screen.width / 2.774f;
         float topBarHeight = Screen.width / 9.32f;
-        int horizontalOffset = (int)(Screen.width / 9);
+        int horizontalOffset = Screen.width / 9;
         coinBar.guiTexture.pixelInset = new Rect(horizontalOffset, Screen.height / 1.09f, topBarWidth, topBarHeight);
         heightBar.guiTexture.pixelInset = new Rect(Screen.width - horizontalOffset - topBarWidth, Screen.height / 1.09f, topBarWidth, topBarHeight);
         // This is integer division. At a width of 720, the pause button is a 120 px square in the
@@ -243,20 +241,20 @@ public class InGameGUI : MonoBehaviour
         heightText.guiText.fontSize = topTextSize;
     }
 
-    public virtual void DrawHealthGUI(float proc)
+    public virtual void DrawHealthGUI(float current)
     {
         // For example, at a screen width of 720, healthMaxHeight is about 524.8. With
-        // maximumHealth 100 and proc 50, the bar is about 262.4 px tall. Its bottom edge is at
+        // maximumHealth 100 and current 50, the bar is about 262.4 px tall. Its bottom edge is at
         // Screen.height minus that height, so it stays pinned to the top and shrinks upward.
-        float num = healthMaxHeight / maximumHealth * proc;
-        health.guiTexture.pixelInset = new Rect(Screen.width / 1.092f, Screen.height - num, Screen.width / 16.415f, num);
+        float barHeight = healthMaxHeight / maximumHealth * current;
+        health.guiTexture.pixelInset = new Rect(Screen.width / 1.092f, Screen.height - barHeight, Screen.width / 16.415f, barHeight);
     }
 
-    public virtual void DrawNitroGUI(float proc)
+    public virtual void DrawNitroGUI(float current)
     {
         // Nitro reuses the health bar's full height, scaled by maximumNitro instead.
-        float num = healthMaxHeight / maximumNitro * proc;
-        nitro.guiTexture.pixelInset = new Rect(Screen.width / 77.41f, Screen.height - num, Screen.width / 16.415f, num);
+        float barHeight = healthMaxHeight / maximumNitro * current;
+        nitro.guiTexture.pixelInset = new Rect(Screen.width / 77.41f, Screen.height - barHeight, Screen.width / 16.415f, barHeight);
     }
 
     public virtual void DrawHeight(int height)
@@ -294,11 +292,11 @@ public class InGameGUI : MonoBehaviour
         {
             // This slides the gameplay bars back from y 1 to 0 over one second, undoing the slide
             // done in FlashDrawing.
-            float num = Time.time - lastShowGUITime;
-            if (!(num >= 1))
+            float elapsed = Time.time - lastShowGUITime;
+            if (!(elapsed >= 1))
             {
                 Vector3 guiPosition = gameplayGUI.position;
-                guiPosition.y = Mathf.Lerp(1, 0, num);
+                guiPosition.y = Mathf.Lerp(1, 0, elapsed);
                 gameplayGUI.position = guiPosition;
             }
             else
@@ -314,14 +312,14 @@ public class InGameGUI : MonoBehaviour
         {
             // The factor of two makes the flash last half a second. Its alpha fades from 0.5 to 0
             // while the gameplay bars slide up from y 0 to 1 and off screen.
-            float num = (Time.time - lastFlashTime) * 2;
-            if (!(num >= 1))
+            float progress = (Time.time - lastFlashTime) * 2;
+            if (!(progress >= 1))
             {
                 Color flashColor = flashObj.guiTexture.color;
-                flashColor.a = Mathf.Lerp(0.5f, 0, num);
+                flashColor.a = Mathf.Lerp(0.5f, 0, progress);
                 flashObj.guiTexture.color = flashColor;
                 Vector3 guiPosition = gameplayGUI.position;
-                guiPosition.y = Mathf.Lerp(0, 1, num);
+                guiPosition.y = Mathf.Lerp(0, 1, progress);
                 gameplayGUI.position = guiPosition;
             }
             else
@@ -511,16 +509,16 @@ public class InGameGUI : MonoBehaviour
         // The bubble fades in over 0.5 s, the text shows until timeToShowBubble, and then the
         // bubble fades out over 0.5 s. Lerp clamps, so alpha stays at 0 afterward even though
         // showBubble remains set.
-        float num = Time.time - lastBubbleTime;
-        if (!(num >= 0.5f))
+        float elapsed = Time.time - lastBubbleTime;
+        if (!(elapsed >= 0.5f))
         {
             Color bubbleColor = bubble.guiTexture.color;
-            bubbleColor.a = Mathf.Lerp(0, 1, num * 2);
+            bubbleColor.a = Mathf.Lerp(0, 1, elapsed * 2);
             bubble.guiTexture.color = bubbleColor;
         }
         else
         {
-            if (!(num >= timeToShowBubble))
+            if (!(elapsed >= timeToShowBubble))
             {
                 showText = true;
             }
@@ -528,7 +526,7 @@ public class InGameGUI : MonoBehaviour
             {
                 showText = false;
                 Color bubbleColor = bubble.guiTexture.color;
-                bubbleColor.a = Mathf.Lerp(1, 0, (num - timeToShowBubble) * 2);
+                bubbleColor.a = Mathf.Lerp(1, 0, (elapsed - timeToShowBubble) * 2);
                 bubble.guiTexture.color = bubbleColor;
             }
         }

@@ -301,11 +301,11 @@ public class Player : MonoBehaviour
 		UnityEngine.Component[] componentsInChildren = mesh.transform.GetComponentsInChildren(typeof(Transform));
 		foreach (UnityEngine.Component child in componentsInChildren) {
 			// Only children that carry a Rigidbody are frozen.
-			if (!(bool) ((Rigidbody) child.gameObject.GetComponent(typeof(Rigidbody))))
+			if (!child.rigidbody)
 				continue;
-			((Rigidbody) child.gameObject.GetComponent(typeof(Rigidbody))).rigidbody.useGravity = false;
-			((Rigidbody) child.gameObject.GetComponent(typeof(Rigidbody))).rigidbody.isKinematic = true;
-			((Rigidbody) child.gameObject.GetComponent(typeof(Rigidbody))).collider.isTrigger = true;
+			child.rigidbody.useGravity = false;
+			child.rigidbody.isKinematic = true;
+			child.collider.isTrigger = true;
 		}
 	}
 	
@@ -325,8 +325,8 @@ public class Player : MonoBehaviour
 		// The animated mesh is hidden and a physics copy stands in for it. Root switches to that
 		// copy so the camera and depth follow it.
 		renderedMesh.renderer.enabled = false;
-		GameObject gameObject = (GameObject) Resources.Load("Prefabs/Droids/DroidPhysics");
-		doublerObj = (GameObject) UnityEngine.Object.Instantiate(gameObject, root.position, new Quaternion(0, 0, 0, 0));
+		GameObject physicsPrefab = (GameObject) Resources.Load("Prefabs/Droids/DroidPhysics");
+		doublerObj = (GameObject) UnityEngine.Object.Instantiate(physicsPrefab, root.position, new Quaternion(0, 0, 0, 0));
 		doublerObj.transform.parent = transform;
 		Transform doublerMesh = doublerObj.transform.Find("Droid1Mesh");
 		SkinnedMeshRenderer skinnedRenderer = (SkinnedMeshRenderer) doublerMesh.GetComponent("SkinnedMeshRenderer");
@@ -498,8 +498,7 @@ public class Player : MonoBehaviour
 			return;
 		Touch touch = Input.touches[0];
 		bool insideList = IsTouchInsideList(touch.position);
-		float side;
-		side = 0;
+		float side = 0;
 		if (touch.phase == TouchPhase.Began)
 			startPos = touch.position;
 		else
@@ -634,9 +633,9 @@ public class Player : MonoBehaviour
 		globalObj.SendMessage("DrawHealthGUI", health);
 	}
 	
-	public void GetDamage (float damg)
+	public void GetDamage (float damage)
 	{
-		health -= damg;
+		health -= damage;
 		float elapsed = Time.time - lastTimeSoundPlays;
 		// Hits less than 0.3 s apart restart the quiet window. A voice and vibration happen only
 		// after more than 0.4 s without hits, and hits between 0.3 and 0.4 s do neither.
@@ -663,19 +662,19 @@ public class Player : MonoBehaviour
 		}
 	}
 	
-	public void Heal (float procent)
+	public void Heal (float amount)
 	{
 		audio.PlayOneShot((AudioClip) Resources.Load("Sounds/Misc/Powerup"));
-		health += procent;
+		health += amount;
 		// Health stays between 0 and the upgraded maximum.
 		health = Mathf.Clamp(health, 0, maximumHealth);
 		globalObj.SendMessage("DrawHealthGUI", health);
 	}
 	
-	public void AddNitro (float nprocent)
+	public void AddNitro (float amount)
 	{
 		audio.PlayOneShot((AudioClip) Resources.Load("Sounds/Misc/Powerup"));
-		nitro += nprocent;
+		nitro += amount;
 		nitro = Mathf.Clamp(nitro, 0, maximumNitro);
 		globalObj.SendMessage("DrawNitroGUI", nitro);
 	}
