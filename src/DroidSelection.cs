@@ -518,8 +518,7 @@ public class DroidSelection : MonoBehaviour {
 	}
 	
 	public bool IsTouchInsideList(Vector2 touchPos, Rect rect) {
-		Rect myRect = rect;
-		return myRect.Contains(touchPos);
+		return rect.Contains(touchPos);
 	}
 	
 	public void ShowLoading() {

@@ -263,10 +263,9 @@ public class Menu : MonoBehaviour
 		splash = transform.Find("Splash");
 		splash.gameObject.SetActive(true);
 		splash.guiTexture.pixelInset = new Rect(0, -(Screen.width * 2.12f) / 2, Screen.width, Screen.width * 2.12f);
-			Color newColor = splash.guiTexture.color;
-			float val = 0;
-			newColor.a = val;
-			splash.guiTexture.color = newColor;
+		Color newColor = splash.guiTexture.color;
+		newColor.a = 0;
+		splash.guiTexture.color = newColor;
 		lastSplashShowTime = Time.time;
 		processing = process.showingSplash;
 	}
@@ -741,35 +740,35 @@ public class Menu : MonoBehaviour
 		Transform rateButton = transform.Find("Rate/RateButton");
 		Transform laterButton = transform.Find("Rate/LaterButton");
 		Transform rateUsText = transform.Find("Rate/RateUsText");
-		Transform helIts = transform.Find("Rate/MoreText");
-		Transform rateNb = transform.Find("Rate/RateNow");
-		Transform laterNb = transform.Find("Rate/Later");
-		float gui = Screen.width / 15.5f;
-		float guiSmall = Screen.width / 22.8f;
+		Transform moreText = transform.Find("Rate/MoreText");
+		Transform rateNowText = transform.Find("Rate/RateNow");
+		Transform laterText = transform.Find("Rate/Later");
+		float fontSize = Screen.width / 15.5f;
+		float smallFontSize = Screen.width / 22.8f;
 		back.guiTexture.pixelInset = new Rect(0, 0, Screen.width, Screen.width / 0.872f);
 		// Integer sizes for a width of 720: 240 × 180. The gap is 720 / 20 / 2 = 18 px on each
 		// side of centre.
 		int rateButtonWidth = (int)(Screen.width / 3f);
 		int rateButtonHeight = (int)(Screen.width / 4f);
 		float rateButtonVerticalPos = Screen.width / 12.66f;
-		int space = (int)(Screen.width / 20 / 2);
+		int space = Screen.width / 20 / 2;
 		rateButtonRect = new Rect(Screen.width / 2 - space - rateButtonWidth, rateButtonVerticalPos, rateButtonWidth, rateButtonHeight);
 		rateButton.guiTexture.pixelInset = rateButtonRect;
 		laterButtonRect = new Rect(Screen.width / 2 + space, rateButtonVerticalPos, rateButtonWidth, rateButtonHeight);
 		laterButton.guiTexture.pixelInset = laterButtonRect;
-		rateUsText.guiText.fontSize = (int)gui;
-		helIts.guiText.fontSize = (int)guiSmall;
-		rateNb.guiText.fontSize = (int)gui;
-		laterNb.guiText.fontSize = (int)gui;
-		rateNb.guiText.pixelOffset = new Vector2(Screen.width / 3.32f, Screen.width / 4.14f);
-		laterNb.guiText.pixelOffset = new Vector2(Screen.width / 1.45f, Screen.width / 4.14f);
+		rateUsText.guiText.fontSize = (int)fontSize;
+		moreText.guiText.fontSize = (int)smallFontSize;
+		rateNowText.guiText.fontSize = (int)fontSize;
+		laterText.guiText.fontSize = (int)fontSize;
+		rateNowText.guiText.pixelOffset = new Vector2(Screen.width / 3.32f, Screen.width / 4.14f);
+		laterText.guiText.pixelOffset = new Vector2(Screen.width / 1.45f, Screen.width / 4.14f);
 		rateUsText.guiText.pixelOffset = new Vector2(Screen.width / 3.4f, Screen.width / 1.94f);
-		helIts.guiText.pixelOffset = new Vector2(Screen.width / 3.4f, Screen.width / 2.24f);
+		moreText.guiText.pixelOffset = new Vector2(Screen.width / 3.4f, Screen.width / 2.24f);
 		TextManager manager = new TextManager(PlayerPrefs.GetString("Language"));
 		rateUsText.guiText.text = manager.GetText("RATE");
-		helIts.guiText.text = manager.GetText("CANHELP");
-		rateNb.guiText.text = manager.GetText("RATENOW");
-		laterNb.guiText.text = manager.GetText("LATER");
+		moreText.guiText.text = manager.GetText("CANHELP");
+		rateNowText.guiText.text = manager.GetText("RATENOW");
+		laterText.guiText.text = manager.GetText("LATER");
 	}
 
 	public virtual void  ShowRate()
@@ -879,11 +878,11 @@ public class Menu : MonoBehaviour
 		// before DrawExitScreen, or these insets come from empty rects.
 		yesButton.guiTexture.pixelInset = rateButtonRect;
 		noButton.guiTexture.pixelInset = laterButtonRect;
-		Transform ExitText = exitBack.Find("ExitText");
-		ExitText.guiText.fontSize = (int)(Screen.width / 18.4f);
-		ExitText.guiText.pixelOffset = new Vector2(Screen.width / 2, Screen.width / 2.16f);
+		Transform exitText = exitBack.Find("ExitText");
+		exitText.guiText.fontSize = (int)(Screen.width / 18.4f);
+		exitText.guiText.pixelOffset = new Vector2(Screen.width / 2, Screen.width / 2.16f);
 		TextManager manager = new TextManager(PlayerPrefs.GetString("Language"));
-		ExitText.guiText.text = manager.GetText("EXIT");
+		exitText.guiText.text = manager.GetText("EXIT");
 	}
 
 	public virtual void  ShowExit()
@@ -986,8 +985,7 @@ public class Menu : MonoBehaviour
 	/// </summary>
 	public virtual bool IsTouchInsideList(Vector2 touchPos, Rect rect)
 	{
-		Rect btn = rect;
-		return btn.Contains(touchPos);
+		return rect.Contains(touchPos);
 	}
 
 	/// <summary>

@@ -88,12 +88,12 @@ public class TutorialScript : UnityEngine.MonoBehaviour
 		if (UnityEngine.Input.touchCount != 1)
 			return;
 		
-		UnityEngine.Touch tTouch = UnityEngine.Input.touches[0];
-		bool touch = this.IsTouchInsideList(tTouch.position, this.tutBackRect); 
+		UnityEngine.Touch touch = UnityEngine.Input.touches[0];
+		bool onPage = this.IsTouchInsideList(touch.position, this.tutBackRect); 
 		// Acting on Ended means a page flips once per tap, not every frame the finger is down.
-		if (tTouch.phase == UnityEngine.TouchPhase.Ended)
+		if (touch.phase == UnityEngine.TouchPhase.Ended)
 		{
-			if (touch && this.tutorPage == 1)
+			if (onPage && this.tutorPage == 1)
 			{
 				if (this.menu.sound)
 				{
@@ -102,7 +102,7 @@ public class TutorialScript : UnityEngine.MonoBehaviour
 				this.tutorPage = 2;
 				this.tutBack.guiTexture.texture = this.tutorTex02;
 			}else
-			if (touch && this.tutorPage == 2)
+			if (onPage && this.tutorPage == 2)
 			{
 				if (this.menu.sound)
 				{
@@ -122,9 +122,7 @@ public class TutorialScript : UnityEngine.MonoBehaviour
 	}
 	public virtual bool IsTouchInsideList(UnityEngine.Vector2 touchPos, UnityEngine.Rect rect)
 	{
-		UnityEngine.Rect listRect;
-		listRect = rect;
-		return listRect.Contains(touchPos);
+		return rect.Contains(touchPos);
 	}
 	/// <summary>
 	/// Resets the texture to page one so the next opening does not show page two.
