@@ -56,9 +56,9 @@ public class OnScreenJoystick:MonoBehaviour{
 			Touch touch = Input.touches[0];
 			
 			// Only touches in the lower half of the screen move the slider.
-			bool damn = IsTouchInsideButton(touch.position, inputFrame);
+			bool insideFrame = IsTouchInsideButton(touch.position, inputFrame);
 			if (touch.phase == TouchPhase.Began||touch.phase == TouchPhase.Moved){
-				if (damn){
+				if (insideFrame){
 					needSlide = false;
 					// Centres the slider on the finger, clamped between leftBorder and
 					// rightBorder.
