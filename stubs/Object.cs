@@ -113,7 +113,7 @@ namespace UnityEngine {
 		public T AddComponent<T>() where T : Component {
 			return (T)AddComponent(typeof(T));
 		}
-		public Component GetComponent(Type type) {
+		internal Component GetComponent(Type type) {
 			foreach (Component c in components) {
 				if (type.IsInstanceOfType(c)) {
 					return c;

@@ -31,7 +31,7 @@ public class Session : IDisposable {
 	}
 
 	public T Find<T>(string name) where T : Component {
-		return (T)GameObject.Find(name).GetComponent(typeof(T));
+		return (T)GameObject.Find(name).GetComponent(typeof(T).Name);
 	}
 
 	public void Dispose() {
